@@ -80,9 +80,9 @@ namespace Lordavio.Converters
                             result *= (-1);
                         }
 
-                        // Every neighbouring pair must compare strictly lower, so two equal
-                        // neighbours, e.g. 1 and 1, make this report false.
-                        if (result >= 0)
+                        // Every neighbouring pair must compare lower or equal, so two equal
+                        // neighbours, e.g. 1 and 1, still count as sorted.
+                        if (result > 0)
                         {
                             return false;
                         }
