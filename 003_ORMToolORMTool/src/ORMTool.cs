@@ -112,7 +112,7 @@ namespace ORMTool.ORMTool
 			{
 
 
-				Console.WriteLine("<cfg> <erd> <operation \"Create\", \"DropAndCreate\", \"Create\"> <export :true|false> <writeDDL path>");
+				Console.WriteLine("<cfg> <erd> <operation \"Create\", \"Drop\", \"DropAndCreate\"> <export :true|false> <writeDDL path>");
 			}
 
 		}

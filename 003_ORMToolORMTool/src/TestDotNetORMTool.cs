@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.Collections;
+using System.Collections.Generic;
 using NHibernate;
 using NHibernate.Connection;
 using NHibernate.Cfg;
@@ -18,11 +19,11 @@ namespace ORMTool.ORMTool
 			IConnectionProvider connProdider = null;
 
 
-			IDictionary props = new Hashtable();
-			props.Add("hibernate.connection.provider", "NHibernate.Connection.DriverConnectionProvider");
-			props.Add("hibernate.dialect", dialect);
-			props.Add("hibernate.connection.connection_string", connString);
-			props.Add("hibernate.connection.driver_class",driverClass);
+			IDictionary<string, string> props = new Dictionary<string, string>();
+			props.Add("connection.provider", "NHibernate.Connection.DriverConnectionProvider");
+			props.Add("dialect", dialect);
+			props.Add("connection.connection_string", connString);
+			props.Add("connection.driver_class",driverClass);
 
 			try
 			{
