@@ -90,8 +90,7 @@ namespace ERToDB
 				}
 				foreach (ERColumn column in entity.Columns.FindAll(column => column.References != null))
 				{
-					EREntity referenced = erModel.Entities.Find(other => other.Name == column.References);
-					parts.Add("foreign key (" + column.Name + ") references " + column.References + " (" + referenced.Columns.Find(other => other.PrimaryKey).Name + ")");
+					parts.Add("foreign key (" + column.Name + ") references " + column.References + " (" + Referenced(erModel, column).Columns.Find(other => other.PrimaryKey).Name + ")");
 				}
 				statements.Add(dialect.CreateTableString + " " + entity.Name + " (" + string.Join(", ", parts) + ")");
 			}
@@ -103,6 +102,11 @@ namespace ERToDB
 			List<EREntity> order = CreationOrder(erModel);
 			order.Reverse();
 			return order.ConvertAll(entity => dialect.GetDropTableString(entity.Name));
+		}
+
+		private static EREntity Referenced(ERModel.ERModel erModel, ERColumn column)
+		{
+			return erModel.Entities.Find(other => other.Name == column.References);
 		}
 
 		/// <summary>
@@ -126,7 +130,7 @@ namespace ERToDB
 			}
 			foreach (ERColumn column in entity.Columns.FindAll(column => column.References != null))
 			{
-				EREntity referenced = erModel.Entities.Find(other => other.Name == column.References);
+				EREntity referenced = Referenced(erModel, column);
 				if (referenced != null)
 				{
 					Visit(erModel, referenced, order, visiting);
