@@ -13,6 +13,7 @@ namespace Tests.Sample
         public int Size { get { return (int)Count; } }
         public Outer(int count) { Count = count; }
         public void Run(string what) { }
+        public virtual void Stop() { }
         public class Inner { }
     }
 
@@ -27,7 +28,7 @@ namespace Tests
     public class CilToXmlTests
     {
         static XElement[] Named(XContainer root, string element, string name) =>
-            root.Descendants().Where(e => e.Name.LocalName == element && (string)e.Attribute("name") == name).ToArray();
+            root.Descendants().Where(e => e.Name == element && (string)e.Attribute("name") == name).ToArray();
 
         static XDocument Convert(string input)
         {
@@ -56,6 +57,8 @@ namespace Tests
             Assert.Equal("string", (string)Named(outer, "IROperation", "Run").Single().Element("IRParameter").Attribute("type"));
             Assert.Equal("count", (string)Named(outer, "IROperation", "Outer").Single().Element("IRParameter").Attribute("name"));
             Assert.Single(Named(outer, "IRClass", "Inner"));
+            Assert.Equal(new[] { "True", "False", "True" },
+                new[] { "Run", "Stop", "Outer" }.Select(m => (string)Named(outer, "IROperation", m).Single().Attribute("final")));
 
             var template = Named(sample, "IRClass", "Box").Single().Element("IRTemplateParameter");
             Assert.Equal("T", (string)template.Attribute("name"));

@@ -179,9 +179,7 @@ namespace ciltoxml.model
 
     public void writeXML(XmlDocument xdoc, XmlElement parentElement)
     {
-      // Passing the class name as the namespace URI puts IRClass elements in a namespace named
-      // after the class.
-      XmlElement elem = xdoc.CreateElement(XMLConstants.NODE_CLASS, getName());
+      XmlElement elem = xdoc.CreateElement(XMLConstants.NODE_CLASS);
       parentElement.AppendChild(elem);
 
       // handle super classes and interfaces

@@ -25,8 +25,8 @@ namespace ciltoxml.model
       XmlElement elem = xdoc.CreateElement("IROperation");
       parentElement.AppendChild(elem);
       elem.SetAttribute("name", _classname);
-      // Takes IsVirtual as the "final" value, the same convention IROperation uses.
-      elem.SetAttribute("final", _constructorInfo.IsVirtual.ToString());
+      // Final unless it can be overridden, the same convention IROperation uses.
+      elem.SetAttribute("final", (!_constructorInfo.IsVirtual || _constructorInfo.IsFinal).ToString());
       elem.SetAttribute("static", _constructorInfo.IsStatic + "");
 
       if (_constructorInfo.IsPublic)

@@ -21,7 +21,7 @@ namespace ciltoxml.model
       XmlElement elem = xdoc.CreateElement("IROperation");
       parentElement.AppendChild(elem);
       elem.SetAttribute("name", _methodInfo.Name);
-      elem.SetAttribute("final", _methodInfo.IsVirtual.ToString());
+      elem.SetAttribute("final", (!_methodInfo.IsVirtual || _methodInfo.IsFinal).ToString());
       elem.SetAttribute("type", XMLConstants.getModelType(XMLConstants.toCommonCodeType(_methodInfo.ReturnType)));
 
       // Interface methods are reported as not abstract, so only classes get abstract operations.
