@@ -56,16 +56,19 @@ namespace Tests
         }
 
         [Fact]
-        public void SortsByAPropertyWithNullsFirstAscendingAndLastDescending()
+        public void SortsByAPropertyWithNullsFirstAscendingAndLastDescendingAndResetsBoundViews()
         {
-            IBindingList list = Convert(new List<Item> { new Item { Key = 3 }, new Item { Key = null }, new Item { Key = 1 } });
+            IBindingList list = Convert(new List<Item> { new Item { Key = 3 }, new Item { Key = null }, new Item { Key = 1 }, new Item { Key = null } });
+            var changes = new List<ListChangedType>();
+            list.ListChanged += (s, e) => changes.Add(e.ListChangedType);
 
             list.ApplySort(Key, ListSortDirection.Ascending);
-            Assert.Equal(",1,3", Keys(list.Cast<Item>()));
+            Assert.Equal(",,1,3", Keys(list.Cast<Item>()));
             Assert.True(list.IsSorted);
+            Assert.Equal(ListChangedType.Reset, Assert.Single(changes));
 
             list.ApplySort(Key, ListSortDirection.Descending);
-            Assert.Equal("3,1,", Keys(list.Cast<Item>()));
+            Assert.Equal("3,1,,", Keys(list.Cast<Item>()));
             Assert.True(list.IsSorted);
 
             list.RemoveSort();

@@ -64,7 +64,7 @@ namespace Lordavio.Converters
                         int result;
                         if (leftFieldValue == null)
                         {
-                            result = (-1);
+                            result = rightFieldValue == null ? 0 : (-1);
                         }
                         else if (rightFieldValue == null)
                         {
@@ -124,10 +124,11 @@ namespace Lordavio.Converters
 
                     int result;
                     // A null item or null value sorts first when ascending and last when
-                    // descending, since the sign flip below applies to it as well.
+                    // descending, since the sign flip below applies to it as well; two nulls
+                    // compare equal.
                     if (leftFieldValue == null)
                     {
-                        result = (-1);
+                        result = rightFieldValue == null ? 0 : (-1);
                     }
                     else if (rightFieldValue == null)
                     {
@@ -151,6 +152,9 @@ namespace Lordavio.Converters
                     return 0;
                 }
             });
+
+            // The list was reordered in place, so bound views must read it again.
+            OnListChanged(new ListChangedEventArgs(ListChangedType.Reset, -1));
         }
 
         protected override void RemoveSortCore()
