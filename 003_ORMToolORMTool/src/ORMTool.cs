@@ -57,9 +57,10 @@ namespace ORMTool.ORMTool
 			}
 			catch(Exception e)
 			{
-				// Failures print only the stack trace, not the message, and the process still
-				// exits normally.
+				// Failures print the message and the stack trace, and the process exits with 1.
+				Console.WriteLine(e.Message);
 				Console.WriteLine(e.StackTrace);
+				Environment.ExitCode = 1;
 			}
 
 
