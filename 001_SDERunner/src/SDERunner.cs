@@ -9,34 +9,34 @@ namespace SDERunner
         [STAThread]
         private static void Main()
         {
-            Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.LocalMachine;
+            Microsoft.Win32.RegistryKey localMachine = Microsoft.Win32.Registry.LocalMachine;
             // Only the 8.0 key is read, and it sits outside the try block, so a missing key or
             // InstallDir value ends the launcher before the IDE starts.
-            Microsoft.Win32.RegistryKey key2 = key.OpenSubKey(@"SOFTWARE\Microsoft\VisualStudio\8.0");
-            string str = (string) key2.GetValue("InstallDir");
-            string fileName = str + "devenv.exe";
+            Microsoft.Win32.RegistryKey visualStudioKey = localMachine.OpenSubKey(@"SOFTWARE\Microsoft\VisualStudio\8.0");
+            string installDir = (string) visualStudioKey.GetValue("InstallDir");
+            string fileName = installDir + "devenv.exe";
             string arguments = "StartSDEVS";
             try
             {
                 // A 32-bit install on 64-bit Windows may record its path under Wow6432Node, so
                 // that key is tried second.
-                Microsoft.Win32.RegistryKey key3 = key.OpenSubKey(@"SOFTWARE\DorbeVex\SDE VS");
-                if (key3 == null)
+                Microsoft.Win32.RegistryKey sdeKey = localMachine.OpenSubKey(@"SOFTWARE\DorbeVex\SDE VS");
+                if (sdeKey == null)
                 {
-                    key3 = key.OpenSubKey(@"SOFTWARE\Wow6432Node\DorbeVex\SDE VS");
+                    sdeKey = localMachine.OpenSubKey(@"SOFTWARE\Wow6432Node\DorbeVex\SDE VS");
                 }
-                string path = (string) key3.GetValue("Path");
+                string path = (string) sdeKey.GetValue("Path");
                 if (File.Exists(path + @"sde\product_edition.properties"))
                 {
                     StreamReader reader = File.OpenText(path + @"sde\product_edition.properties");
                     while (!reader.EndOfStream)
                     {
-                        string str4 = reader.ReadLine();
-                        if ((str4 != null) && str4.StartsWith("product="))
+                        string line = reader.ReadLine();
+                        if ((line != null) && line.StartsWith("product="))
                         {
                             // Only the first product= line counts; any edition other than DBVA-VS
                             // keeps the standard command.
-                            if (!str4.Substring(8).Equals("DBVA-VS"))
+                            if (!line.Substring(8).Equals("DBVA-VS"))
                             {
                                 break;
                             }

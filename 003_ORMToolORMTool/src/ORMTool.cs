@@ -23,17 +23,17 @@ namespace ORMTool.ORMTool
 				
 				IDictionary props = hibernateConfig.LoadProperties(cfgFile);
 				
-				bool bExportKeywords =false;
+				bool bExport =false;
 
-				// Only the exact lowercase string "true" enables keyword export; anything else
+				// Only the exact lowercase string "true" enables export; anything else
 				// means false.
 				if(export.Equals("true")) 
 				{
-					bExportKeywords = true;
+					bExport = true;
 				}
 				else
 				{
-					bExportKeywords = false;
+					bExport = false;
 				}
 
 
@@ -41,17 +41,17 @@ namespace ORMTool.ORMTool
 				// prints nothing.
 				if(operation.Equals("Create"))
 				{
-					ddlGenerator.createSchema(erModel, props,writeDDL, bExportKeywords);
+					ddlGenerator.createSchema(erModel, props,writeDDL, bExport);
 				}
 
 				else if(operation.Equals("Drop"))
 				{
-					ddlGenerator.DropSchema(erModel, props, writeDDL, bExportKeywords);
+					ddlGenerator.DropSchema(erModel, props, writeDDL, bExport);
 				}
 	
 				else if(operation.Equals("DropAndCreate"))
 				{
-					ddlGenerator.DropAndCreateSchema(erModel, props, writeDDL, bExportKeywords);
+					ddlGenerator.DropAndCreateSchema(erModel, props, writeDDL, bExport);
 				}
 
 			}

@@ -16,7 +16,7 @@ namespace ORMTool.ORMTool
 
 
 			IDbConnection connection = null;
-			IConnectionProvider connProdider = null;
+			IConnectionProvider connProvider = null;
 
 
 			IDictionary<string, string> props = new Dictionary<string, string>();
@@ -27,8 +27,8 @@ namespace ORMTool.ORMTool
 
 			try
 			{
-				connProdider = ConnectionProviderFactory.NewConnectionProvider(props);
-				connection = connProdider.GetConnection();
+				connProvider = ConnectionProviderFactory.NewConnectionProvider(props);
+				connection = connProvider.GetConnection();
 				// The connection is opened only to prove it can be and is closed at once.
 				connection.Close();
 			}
