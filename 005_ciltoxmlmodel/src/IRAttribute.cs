@@ -32,12 +32,12 @@ namespace ciltoxml.model
       }
 
       elem.SetAttribute("name", _fieldInfo.Name);
-      String type = typeName.ToString();
+      String type = typeName;
       // Strips the arity suffix and appends the argument names, so a List`1 field of int becomes
       // "System.Collections.Generic.List<Int32>".
       genIndex = typeName.IndexOf('`');
       if (genIndex > 0) {
-          type = typeName.ToString().Substring(0, genIndex);
+          type = typeName.Substring(0, genIndex);
       }
       Type[] obt = _fieldInfo.FieldType.GetGenericArguments();
       for (int j = 0; j < obt.Length; j++) {

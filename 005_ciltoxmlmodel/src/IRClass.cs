@@ -40,7 +40,7 @@ namespace ciltoxml.model
     /// Used for nested types: they are not registered in any package and live only under their
     /// declaring class.
     /// </summary>
-    public IRClass(Type type, String aa)
+    public IRClass(Type type, String unused)
     {
       _type = type;
       initMember();
@@ -290,7 +290,7 @@ namespace ciltoxml.model
             String name = XMLConstants.toCommonCodeType(_type.BaseType);
             int genIndex = name.IndexOf('`');
             if (genIndex > 0) {
-                name = name.Substring(0, genIndex); ;
+                name = name.Substring(0, genIndex);
             }
             e1.SetAttribute("name", name);
         } else

@@ -14,9 +14,9 @@ namespace ciltoxml.model
     /// The constructor's own name is never used; the element is named after the owning class,
     /// passed in as classname.
     /// </summary>
-    public IRConstructor(ConstructorInfo method, String classname)
+    public IRConstructor(ConstructorInfo constructor, String classname)
     {
-      _constructorInfo = method;
+      _constructorInfo = constructor;
       _classname = classname;
     }
 
