@@ -11,7 +11,7 @@ namespace Tests
     /// <summary>Runs ORMTool and TestDotNetORMTool against the PostgreSQL that setup-postgresql.sh makes.</summary>
     public class ORMToolTests : IDisposable
     {
-        static readonly string Examples = Path.GetFullPath(Path.Combine(Programs.Dir, "../../../../003_ORMToolORMTool/examples"));
+        static readonly string Examples = Path.GetFullPath(Path.Combine(Programs.Dir, "../../../../ORMTool/examples"));
         static readonly string Cfg = Path.Combine(Examples, "postgresql.cfg");
         static readonly string Erd = Path.Combine(Examples, "shop.erd");
         const string Connection = "Host=127.0.0.1;Database=ormtool;Username=ormtool;Password=ormtool";
