@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using System.Collections;
 using System.Collections.Generic;
 using NHibernate;
 using NHibernate.Connection;
